@@ -25,9 +25,10 @@ namespace Aspose.Cells
                     Worksheet sheet = new Worksheet { Name = reader.Name };
                     while (reader.Read())
                     {
-                        object[] values = new object[reader.FieldCount];
-                        reader.GetValues(values);
-                        sheet.Cells.Rows.Add(Array.ConvertAll(values, v => v == null ? null : Convert.ToString(v)));
+                        string[] values = new string[reader.FieldCount];
+                        for (int i = 0; i < values.Length; i++)
+                            values[i] = Convert.ToString(reader.GetValue(i));
+                        sheet.Cells.Rows.Add(values);
                     }
                     Worksheets.Add(sheet);
                 } while (reader.NextResult());
