@@ -1,6 +1,6 @@
 // The library's one short example: imports the people of a workbook for a company with
 // SafetyResource.SaveExcelUsers, then binds page 1 of that company's personnel list into a grid.
-// The database is the one that DBHelper.ConnectString names (QX_CONNECTSTRING, else db/start.sh's).
+// Arguments: the workbook, then optionally the connection string (else QX_CONNECTSTRING, else db/start.sh's database).
 using System;
 using System.Data;
 using BrateRex.Qx;
@@ -8,6 +8,8 @@ using BrateRex.Qx.Resource.HelperInfo;
 using Telerik.Web.UI;
 
 string path = args.Length > 0 ? args[0] : "example/sample.xlsx";
+if (args.Length > 1)
+    DBHelper.ConnectString = args[1];
 LoginInfo.CompanyCode = "C01";
 LoginInfo.UserId = "admin";
 
