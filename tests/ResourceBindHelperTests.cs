@@ -53,17 +53,19 @@ namespace BrateRex.Qx.Tests
         }
 
         [Fact]
-        public void BindResources_ListsPersonsRolesWithRoleTextAndTicketType()
+        public void BindResources_PagesPersonsRolesWithRoleTextAndTicketType()
         {
             Db.Run("insert into lu_sd_ro values('RO12','工作票签发人','C12')",
                 "insert into lk_sd_ro values('RE12','RO12','TY12')",
-                "insert into lk_us_sd_ro values('RE12','J12A','赵七','admin',sysdate,sysdate)");
-            RadGrid grid = new RadGrid();
+                "insert into lk_us_sd_ro values('RE12','J12A','赵七','admin',sysdate,sysdate)",
+                "insert into lk_us_sd_ro values('RE11A','J12A','赵七','admin',sysdate,sysdate)",
+                "insert into lk_us_sd_ro values('RE11B','J12A','赵七','admin',sysdate,sysdate)");
+            RadGrid grid = new RadGrid { PageSize = 2, CurrentPageIndex = 1 };
 
             helper.BindResources(grid, "J12A");
             ResourceBindHelper.USListTemp role = Assert.Single((IList<ResourceBindHelper.USListTemp>)grid.DataSource);
             Assert.Equal(("工作票签发人", "TY12", "赵七"), (role.SD_RO_DE, role.SD_RO_TY_ID, role.US_SD_US_NA));
-            Assert.Equal(1, grid.VirtualItemCount);
+            Assert.Equal(3, grid.VirtualItemCount);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace BrateRex.Qx.Tests
         }
 
         [Fact]
-        public void SaveResource_RefusesEmptyCodeAndTakenAlias_AcceptsTwoWithoutAlias()
+        public void SaveResource_RefusesEmptyCodeAndTakenAliasWithoutSaving_ReadsChangesMadeMeanwhile()
         {
             Assert.False(resource.SaveResource("", new SortedList(), ref info, "pwd"));
             Assert.Equal("员工编号不能为空 ！", info);
@@ -97,6 +97,13 @@ namespace BrateRex.Qx.Tests
             Assert.True(resource.SaveResource("J5B", new SortedList { { "ALIAS", "zhao" } }, ref info, "pwd"), info);
             Assert.False(resource.SaveResource("J5C", new SortedList { { "ALIAS", "ZHAO" } }, ref info, "pwd"));
             Assert.Equal("员工登录别名已存在！", info);
+
+            Db.Run("update t_account set account_password='changed' where account_name='J5B'");
+            Assert.True(resource.SaveResource("J5B", new SortedList { { "ALIAS", "zhao" } }, ref info, "pwd"), info);
+            Assert.Equal("changed", Db.Value("select account_password from t_account where account_name='J5B'"));
+
+            Assert.True(resource.SaveResource("J5C", new SortedList { { "ALIAS", "qian" } }, ref info, "pwd"), info);
+            Assert.Equal("qian", Db.Value("select account_alias from t_account where account_name='J5C'"));
 
             Assert.True(resource.SaveResource("J5D", new SortedList(), ref info, "pwd"), info);
             Assert.True(resource.SaveResource("J5E", new SortedList(), ref info, "pwd"), info);

@@ -79,7 +79,7 @@ namespace BrateRex.Qx.ORM.OpenAccess
         }
 
         /// <summary>
-        /// 保存后清空上下文，之后的查询读到数据库中的最新数据
+        /// 保存后清空上下文，之后可再次 Update 同一主键的实体
         /// </summary>
         private void Commit(bool commit)
         {

@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore;
 namespace BrateRex.Qx.ORM.OpenAccess
 {
     /// <summary>
-    /// 所有服务共用的数据上下文（每个线程一个）
+    /// 所有服务共用的数据上下文（每个线程一个）；查询不跟踪实体，读到的总是数据库中的数据，修改过的实体须经 Update 保存
     /// </summary>
     public class QxContext : DbContext
     {
@@ -22,7 +22,8 @@ namespace BrateRex.Qx.ORM.OpenAccess
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
             optionsBuilder.UseMySql(DBHelper.ConnectString, new MariaDbServerVersion(new Version(10, 11)),
-                b => b.EnableStringComparisonTranslations());
+                b => b.EnableStringComparisonTranslations())
+                .UseQueryTrackingBehavior(QueryTrackingBehavior.NoTracking);
         }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)

@@ -335,6 +335,11 @@ namespace BrateRex.Qx.Resource.HelperInfo
                     }
                     else
                     {
+                        if (AliasIsExist(strUS_ALIAS, strResourceNo) == 1)
+                        {
+                            strInfo = "员工登录别名已存在！";
+                            return false;
+                        }
                         sqlstr = " insert into c_user(";
                         sqlstr += " us_code,us_name,us_title,us_sex,us_company,us_tel,us_fax,us_mobile,";
                         sqlstr += " us_email,us_account,us_expert,us_ifupdate,us_signimg,us_section,";
@@ -342,7 +347,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
                         sqlstr += " VALUES (";
                         sqlstr = sqlstr + " '" + SqlText(strResourceNo) + "','" + SqlText(strName) + "','" + SqlText(strTitle) + "',";
                         sqlstr = sqlstr + " null,'" + SqlText(strCompany) + "','" + SqlText(strUS_TEL) + "',null,null,'无','" + SqlText(strResourceNo) + "',";
-                        sqlstr = sqlstr + " 0,0,null,0,sysdate,0,'" + SqlText(strRole) + "','" + SqlText(strZY) + "','" + SqlText(strBzId) + "','" + SqlText(strBzName) + "','" + SqlText(strDescription) + "','" + SqlText(strUS_DH) + "','" + SqlText(strUS_GK) + "','" + SqlText(strUS_DG) + "','"
+                        sqlstr = sqlstr + " 0,0,null,0," + (DBHelper.IsSQLServer ? "GETDATE()" : "sysdate") + ",0,'" + SqlText(strRole) + "','" + SqlText(strZY) + "','" + SqlText(strBzId) + "','" + SqlText(strBzName) + "','" + SqlText(strDescription) + "','" + SqlText(strUS_DH) + "','" + SqlText(strUS_GK) + "','" + SqlText(strUS_DG) + "','"
                             + SqlText(strUS_DEPARTID) + "','" + SqlText(strUS_DEPARTNM) + "','" + SqlText(strUS_WAIW) + "','" + SqlText(strUS_DISABLED) + "','" + SqlText(strUS_IFTEMP) + "','" + SqlText(strUS_ANNUALDISPATCH) + "','"
                             + SqlText(strUS_PHOTO) + "','" + SqlText(strUS_CKPWD) + "','" + SqlText(strUS_RE_ST) + "','" + SqlText(strUS_IDCARD) +"','" + SqlText(strUS_AT_ID) + "')";
                         strInfo = DBHelper.UpdataToDatabase(sqlstr);
@@ -351,12 +356,6 @@ namespace BrateRex.Qx.Resource.HelperInfo
                         AccObj.ACCOUNT_NAME = strResourceNo;
                         AccObj.ACCOUNT_COMPANY = strCompany;
                         
-
-                        if (AliasIsExist(strUS_ALIAS, strResourceNo) == 1)
-                        {
-                            strInfo = "员工登录别名已存在！";
-                            return false;
-                        }
                         AccObj.ACCOUNT_ALIAS = strUS_ALIAS;
                         if (!string.IsNullOrEmpty(strLoginExpiryDate))
                         {
@@ -1359,6 +1358,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
                             {
                                 accObj.ACCOUNT_EXPIRYDATE = Convert.ToDateTime(strExpiryDate);
                             }
+                            SC<T_ACCOUNT_Service>.I.Update(accObj, true);
                         }
                         else
                         {
@@ -1436,6 +1436,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
                                 accObj.ACCOUNT_EXPIRYDATE = Convert.ToDateTime(strExpiryDate);
                             }
                         }
+                        SC<T_ACCOUNT_Service>.I.Update(accObj, true);
                     }
                     _cUser.US_NAME = strUS_NAME;
                     _cUser.US_TITLE = strUS_TITLE;

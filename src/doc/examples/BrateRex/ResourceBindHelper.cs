@@ -46,7 +46,8 @@ namespace BrateRex.Qx.Resource.HelperInfo
         {
             string safeCode = (usCode ?? string.Empty).Replace("'", "''");
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select a.US_SD_US_ID,a.US_SD_US_DT,a.US_SD_RE_ID,a.US_SD_RA_ID,a.US_SD_US_NA,SD_RO_RE_ID,SD_RO_TY_ID,SD_RO_RO_ID,c.SD_RO_DE from LK_US_SD_RO a left join LK_SD_RO b on a.US_SD_RE_ID=b.SD_RO_RE_ID \r\n              left join LU_SD_RO c on b.SD_RO_RO_ID=c.Sd_Ro_Id where US_SD_US_ID='" + safeCode + "'");
+            strSql.Append("select * from (select row_number() over(order by a.US_SD_RE_ID) rn,a.US_SD_US_ID,a.US_SD_US_DT,a.US_SD_RE_ID,a.US_SD_RA_ID,a.US_SD_US_NA,SD_RO_RE_ID,SD_RO_TY_ID,SD_RO_RO_ID,c.SD_RO_DE from LK_US_SD_RO a left join LK_SD_RO b on a.US_SD_RE_ID=b.SD_RO_RE_ID \r\n              left join LU_SD_RO c on b.SD_RO_RO_ID=c.Sd_Ro_Id where US_SD_US_ID='" + safeCode + "'");
+            strSql.Append(") where rn between " + (dgMain.CurrentPageIndex * dgMain.PageSize + 1) + " and " + dgMain.PageSize * (dgMain.CurrentPageIndex + 1));
             var lk_Us_Sd_Ro_Service = SC<C_USER_Service>.I;
             var ulst = lk_Us_Sd_Ro_Service.GetListBySQL<USListTemp>(strSql.ToString());
             dgMain.DataSource = ulst;
