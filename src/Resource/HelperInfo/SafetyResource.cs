@@ -29,7 +29,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
 
         LK_US_ZY_Service _LK_US_ZY_Service = new LK_US_ZY_Service();
         LK_US_ST_Service _LK_US_ST_Service = new LK_US_ST_Service();
-        BrateRex.Qx.Sys.BLL.S_AutoCode _S_AutoCode = SC<S_AutoCode>.I;
+        S_AutoCode _S_AutoCode = SC<S_AutoCode>.I;
 
         string strPerson = "";               //人员编号变量
         string strCon = DBHelper.ConnectString; //取得数据库连接字符串
@@ -1097,16 +1097,16 @@ namespace BrateRex.Qx.Resource.HelperInfo
                             string[] arrayRoleOrder = strUS_StartUp.Split(new char[] { ',' });
                             for (int g = 0; g < arrayRoleOrder.Length; g++)
                             {
-                                string strRoleId = arrayRoleOrder[g];
-                                if (!string.IsNullOrEmpty(strRoleId))
+                                string strRole = arrayRoleOrder[g];
+                                if (!string.IsNullOrEmpty(strRole))
                                 {
-                                    ObjectBaseExcel objRole = rolelist.Where(a => a.Text == strRoleId).FirstOrDefault();
+                                    ObjectBaseExcel objRole = rolelist.Where(a => a.Text == strRole).FirstOrDefault();
                                     if (objRole != null)
                                     {
-                                        string stroleId = objRole.Value;
-                                        if (!string.IsNullOrEmpty(stroleId))
+                                        string strRoleId = objRole.Value;
+                                        if (!string.IsNullOrEmpty(strRoleId))
                                         {
-                                            arrayRole.Add(stroleId);
+                                            arrayRole.Add(strRoleId);
                                         }
                                     }
                                 }
@@ -1138,7 +1138,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
         //Excel三种人导入
         public string SaveExcelResource(DataTable dt, string Pe_Code, string Pe_TYPE, string Pe_Group)
         {
-            string del = "";
+            string strMsg = "";
             try
             {
                 
@@ -1163,8 +1163,8 @@ namespace BrateRex.Qx.Resource.HelperInfo
                 if (LK_R != null)
                 {
 
-                    IList<LK_US_SD_RO> kingDoms = new List<LK_US_SD_RO>();
-                    IList<T_ACCOUNT_GROUP> kingDom2s = new List<T_ACCOUNT_GROUP>();
+                    IList<LK_US_SD_RO> userRoles = new List<LK_US_SD_RO>();
+                    IList<T_ACCOUNT_GROUP> accountGroups = new List<T_ACCOUNT_GROUP>();
 
                     string RelationID = LK_R.SD_RO_RE_ID;
 
@@ -1173,44 +1173,44 @@ namespace BrateRex.Qx.Resource.HelperInfo
                         String usercode = dt.Rows[i]["人员工号"] as string;
                         String username = dt.Rows[i]["姓名"] as string;
 
-                        LK_US_SD_RO kingDom = SC<LK_US_SD_RO_Service>.I.GetOne(o => o.US_SD_RE_ID == RelationID && o.US_SD_US_ID == usercode);
+                        LK_US_SD_RO userRole = SC<LK_US_SD_RO_Service>.I.GetOne(o => o.US_SD_RE_ID == RelationID && o.US_SD_US_ID == usercode);
 
-                        if (kingDom == null)
+                        if (userRole == null)
                         {
-                            LK_US_SD_RO kingD = new LK_US_SD_RO();
-                            kingD.US_SD_RE_ID = RelationID;
-                            kingD.US_SD_RA_ID = LoginInfo.UserId;
-                            kingD.US_SD_US_ID = usercode;
-                            kingD.US_SD_US_NA = username;
-                            kingD.US_SD_US_DT = Convert.ToDateTime("2050/12/31");
-                            kingD.US_SD_RA_DT = DateTime.Now;
+                            LK_US_SD_RO newUserRole = new LK_US_SD_RO();
+                            newUserRole.US_SD_RE_ID = RelationID;
+                            newUserRole.US_SD_RA_ID = LoginInfo.UserId;
+                            newUserRole.US_SD_US_ID = usercode;
+                            newUserRole.US_SD_US_NA = username;
+                            newUserRole.US_SD_US_DT = Convert.ToDateTime("2050/12/31");
+                            newUserRole.US_SD_RA_DT = DateTime.Now;
 
-                            kingDoms.Add(kingD);
+                            userRoles.Add(newUserRole);
                         }
 
-                        T_ACCOUNT_GROUP kingDom2 = SC<T_ACCOUNT_GROUP_Service>.I.GetOne(o => o.ACCOUNT_NAME == usercode && o.GROUP_NAME == Pe_Group && o.GROUP_COMPANY == LoginInfo.CompanyCode);
+                        T_ACCOUNT_GROUP accountGroup = SC<T_ACCOUNT_GROUP_Service>.I.GetOne(o => o.ACCOUNT_NAME == usercode && o.GROUP_NAME == Pe_Group && o.GROUP_COMPANY == LoginInfo.CompanyCode);
 
-                        if (kingDom2 == null)
+                        if (accountGroup == null)
                         {
-                            T_ACCOUNT_GROUP kingD2 = new T_ACCOUNT_GROUP();
-                            kingD2.ACCOUNT_NAME = usercode;
-                            kingD2.GROUP_NAME = Pe_Group;
-                            kingD2.GROUP_COMPANY = LoginInfo.CompanyCode;
-                            kingDom2s.Add(kingD2);
+                            T_ACCOUNT_GROUP newAccountGroup = new T_ACCOUNT_GROUP();
+                            newAccountGroup.ACCOUNT_NAME = usercode;
+                            newAccountGroup.GROUP_NAME = Pe_Group;
+                            newAccountGroup.GROUP_COMPANY = LoginInfo.CompanyCode;
+                            accountGroups.Add(newAccountGroup);
                         }
                     }
 
-                    SC<LK_US_SD_RO_Service>.I.Add(kingDoms, true);
-                    SC<T_ACCOUNT_GROUP_Service>.I.Add(kingDom2s, true);
+                    SC<LK_US_SD_RO_Service>.I.Add(userRoles, true);
+                    SC<T_ACCOUNT_GROUP_Service>.I.Add(accountGroups, true);
 
-                    del = "导入成功！";
+                    strMsg = "导入成功！";
                 }
             }
             catch (Exception ee)
             {
-                return del = ee.Message.ToString();
+                return strMsg = ee.Message.ToString();
             }
-            return del;
+            return strMsg;
         }
         
 
@@ -1235,12 +1235,12 @@ namespace BrateRex.Qx.Resource.HelperInfo
                 #region 尝试保存特种人员
                 foreach (ObjectBaseExcel objExcel in Type_Role_List)
                 {
-                    string strTy_ID = objExcel.Text;
-                    string strro_ID = objExcel.Value;
-                    if (!string.IsNullOrEmpty(strro_ID) && !string.IsNullOrEmpty(strTy_ID))
+                    string strRo_ID = objExcel.Text;
+                    string strTy_ID = objExcel.Value;
+                    if (!string.IsNullOrEmpty(strTy_ID) && !string.IsNullOrEmpty(strRo_ID))
                     {
                         //检查是否有权限类型和角色都相同的记录，如果没有则先创建。如果已存在则取此条记录的权限ID
-                        strMsg = SaveToLK_SD_RO(strTy_ID, strro_ID, strCompanyID, strUS_ID, strUS_NAME);
+                        strMsg = SaveToLK_SD_RO(strRo_ID, strTy_ID, strCompanyID, strUS_ID, strUS_NAME);
                         if (!string.IsNullOrEmpty(strMsg))
                         {
                             strMsg = "操作中断！在保存工号为【" + strUS_ID + "】的记录时出现错误，导致剩余工号记录未执行保存！" + "\n错误提示：" + strMsg;
@@ -1330,7 +1330,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
                 string strUS_DH_BH = user.US_DH_BH;
                 string strUS_GK_BH = user.US_GK_BH;
                 string strUS_DG_BH = user.US_DG_BH;
-                int strUS_ANNUALDISPATCH = user.US_ANNUALDISPATCH ==null ? 0 : user.US_ANNUALDISPATCH.Value;
+                int User_ANNUALDISPATCH = user.US_ANNUALDISPATCH ==null ? 0 : user.US_ANNUALDISPATCH.Value;
                 int User_DISABLED = user.DISABLED == null ? 0:user.DISABLED.Value;
                 string strUS_RE_ST = user.RE_SU_ST;
                 string strUS_MEMO = user.US_MEMO;
@@ -1352,7 +1352,6 @@ namespace BrateRex.Qx.Resource.HelperInfo
                         T_ACCOUNT accObj = SC<T_ACCOUNT_Service>.I.GetOne(o => o.ACCOUNT_NAME == strUS_ID && o.ACCOUNT_COMPANY == strCompanyID);
                         if (accObj != null)
                         {
-                            T_ACCOUNT accObj2 = new T_ACCOUNT();
                             accObj.ACCOUNT_ALIAS = strAlias;
                             if (!StringExtensions.IsNullOrEmpty(strExpiryDate))
                             {
@@ -1379,7 +1378,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
                     _cUser.US_DH_BH = strUS_DH_BH;
                     _cUser.US_GK_BH = strUS_GK_BH;
                     _cUser.US_DG_BH = strUS_DG_BH;
-                    _cUser.US_ANNUALDISPATCH = strUS_ANNUALDISPATCH;
+                    _cUser.US_ANNUALDISPATCH = User_ANNUALDISPATCH;
                     _cUser.US_WAIW = User_waiw;
                     _cUser.DISABLED = User_DISABLED;
                     _cUser.RE_SU_ST = strUS_RE_ST;
@@ -1409,7 +1408,6 @@ namespace BrateRex.Qx.Resource.HelperInfo
                             accObj = SC<T_ACCOUNT_Service>.I.GetOne(o => o.ACCOUNT_NAME == strUS_ID && o.ACCOUNT_COMPANY == strCompanyID);
                             if (accObj != null)
                             {
-                                T_ACCOUNT accObj2 = new T_ACCOUNT();
                                 if (strAlias!= null)
                                 {
                                     accObj.ACCOUNT_ALIAS = strAlias;
@@ -1449,7 +1447,7 @@ namespace BrateRex.Qx.Resource.HelperInfo
                     _cUser.US_DH_BH = strUS_DH_BH;
                     _cUser.US_GK_BH = strUS_GK_BH;
                     _cUser.US_DG_BH = strUS_DG_BH;
-                    _cUser.US_ANNUALDISPATCH = strUS_ANNUALDISPATCH;
+                    _cUser.US_ANNUALDISPATCH = User_ANNUALDISPATCH;
                     _cUser.US_WAIW = User_waiw;
                     _cUser.DISABLED = User_DISABLED;
                     _cUser.RE_SU_ST = strUS_RE_ST;
