@@ -15,18 +15,18 @@ namespace BrateRex.Qx.Tests
         public void BindPersonnel_PagesTheCompanysPeople_NewestCodeFirst()
         {
             for (int i = 1; i <= 5; i++)
-                Db.Run("insert into c_user(us_code,us_name,us_company) values('J10P" + i + "','人员" + i + "','C10')");
-            Db.Run("insert into c_user(us_code,us_company) values('J10P9','C99')");
+                Db.Run("insert into c_user(us_code,us_name,us_company) values('U10P" + i + "','人员" + i + "','C10')");
+            Db.Run("insert into c_user(us_code,us_company) values('U10P9','C99')");
             RadGrid grid = new RadGrid { PageSize = 2 };
 
             helper.BindPersonnel(grid, " and C.US_COMPANY='C10'");
-            Assert.Equal(new[] { "J10P5", "J10P4" }, Codes(grid));
+            Assert.Equal(new[] { "U10P5", "U10P4" }, Codes(grid));
             Assert.Equal(5, grid.VirtualItemCount);
             Assert.True(grid.AllowCustomPaging);
 
             grid.CurrentPageIndex = 1;
             helper.BindPersonnel(grid, " and C.US_COMPANY='C10'");
-            Assert.Equal(new[] { "J10P3", "J10P2" }, Codes(grid));
+            Assert.Equal(new[] { "U10P3", "U10P2" }, Codes(grid));
         }
 
         private static IEnumerable<string> Codes(RadGrid grid)
@@ -38,16 +38,16 @@ namespace BrateRex.Qx.Tests
         public void BindSafetyRole_GQL_PagesTheRelationsMembers_QuoteDoesNoHarm()
         {
             foreach (string name in new[] { "甲", "乙", "丙" })
-                Db.Run("insert into lk_us_sd_ro_gql values('J11','J11" + name + "','" + name + "','admin',sysdate,sysdate)");
+                Db.Run("insert into lk_us_sd_ro_gql values('R11','R11" + name + "','" + name + "','admin',sysdate,sysdate)");
             RadGrid grid = new RadGrid { PageSize = 2, CurrentPageIndex = 1 };
 
-            helper.BindSafetyRole_GQL(grid, "J11");
+            helper.BindSafetyRole_GQL(grid, "R11");
             ResourceBindHelper.RoleGQLTemp member = Assert.Single((IList<ResourceBindHelper.RoleGQLTemp>)grid.DataSource);
             Assert.Equal(3, member.Order_Num);
             Assert.Equal(3, grid.VirtualItemCount);
 
             grid.CurrentPageIndex = 0;
-            helper.BindSafetyRole_GQL(grid, "J11' or 'a'='a");
+            helper.BindSafetyRole_GQL(grid, "R11' or 'a'='a");
             Assert.Empty((IList<ResourceBindHelper.RoleGQLTemp>)grid.DataSource);
             Assert.Equal(0, grid.VirtualItemCount);
         }
@@ -57,12 +57,12 @@ namespace BrateRex.Qx.Tests
         {
             Db.Run("insert into lu_sd_ro values('RO12','工作票签发人','C12')",
                 "insert into lk_sd_ro values('RE12','RO12','TY12')",
-                "insert into lk_us_sd_ro values('RE12','J12A','赵七','admin',sysdate,sysdate)",
-                "insert into lk_us_sd_ro values('RE11A','J12A','赵七','admin',sysdate,sysdate)",
-                "insert into lk_us_sd_ro values('RE11B','J12A','赵七','admin',sysdate,sysdate)");
+                "insert into lk_us_sd_ro values('RE12','U12A','赵七','admin',sysdate,sysdate)",
+                "insert into lk_us_sd_ro values('RE11A','U12A','赵七','admin',sysdate,sysdate)",
+                "insert into lk_us_sd_ro values('RE11B','U12A','赵七','admin',sysdate,sysdate)");
             RadGrid grid = new RadGrid { PageSize = 2, CurrentPageIndex = 1 };
 
-            helper.BindResources(grid, "J12A");
+            helper.BindResources(grid, "U12A");
             ResourceBindHelper.USListTemp role = Assert.Single((IList<ResourceBindHelper.USListTemp>)grid.DataSource);
             Assert.Equal(("工作票签发人", "TY12", "赵七"), (role.SD_RO_DE, role.SD_RO_TY_ID, role.US_SD_US_NA));
             Assert.Equal(3, grid.VirtualItemCount);
